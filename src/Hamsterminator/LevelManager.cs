@@ -100,7 +100,7 @@ namespace Hamsterminator
                 _curLevelSizeY * Game1.CalculatedUnits / 2);
 
             Ball ball = new Ball(id: 0, _textureManager._textures["ball"], Vector2.Zero,
-                isStatic: true, new Vector2(_textureManager._textures["ball"].Width / 2),
+                useGravity: true, new Vector2(_textureManager._textures["ball"].Width / 2),
                 _textureManager._textures["ball"].Width / 2);
 
             Sprite bg = new Sprite(_textureManager._textures["level_bg"], LevelOrigin, new Vector2(_curLevelSizeX/24f, _curLevelSizeY/24f));

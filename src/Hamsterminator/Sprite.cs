@@ -56,7 +56,7 @@ namespace Hamsterminator
         public virtual void Draw(SpriteBatch spriteBatch, float dt, float scale)
         {
             if (_texture != null)
-                spriteBatch.Draw(_texture, Position, null, null, Origin, _rotation, _scale * scale, null, 0, 0);
+                spriteBatch.Draw(_texture, Position, null, Color.White, _rotation, Origin, _scale * scale, SpriteEffects.None, 0);
             else if (_animationManager != null)
                 _animationManager.Draw(spriteBatch);
         }

@@ -58,7 +58,7 @@ namespace Hamsterminator
             {
                 spritebatch.Draw(_texture, destinationRectangle: Rectangle,
                     sourceRectangle: null,
-                    origin: null, layerDepth: LayerDepth, effects: SpriteEffects.None,
+                    origin: Vector2.Zero, layerDepth: LayerDepth, effects: SpriteEffects.None,
                     rotation: 0f, color: Color.White);
             }
 

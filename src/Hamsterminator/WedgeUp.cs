@@ -16,7 +16,7 @@ namespace Hamsterminator
 
         public override void Draw(SpriteBatch spriteBatch, float dt, float scale)
         {
-            spriteBatch.Draw(_texture, Position, null, null, null, 0, new Vector2(scale, scale), null, 0, 0);
+            spriteBatch.Draw(_texture, Position, null, Color.White, 0, Vector2.Zero, new Vector2(scale, scale), SpriteEffects.None, 0);
         }
     }
 }

@@ -139,10 +139,9 @@ namespace Hamsterminator
 
 		public override void Draw (SpriteBatch spriteBatch, float dt, float scale)
 		{
-			spriteBatch.Draw (_texture,
-				position: Position,
-				origin: new Vector2 (_texture.Width / 2, _texture.Height / 2),
-				scale: new Vector2 (_curSize, _curSize));
+			spriteBatch.Draw (_texture, Position, null, Color.White, 0f,
+				new Vector2 (_texture.Width / 2, _texture.Height / 2),
+				new Vector2 (_curSize, _curSize), SpriteEffects.None, 0f);
 		}
 
 		/// <summary>
