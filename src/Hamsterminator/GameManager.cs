@@ -108,6 +108,7 @@ namespace Hamsterminator
         {
             _levelManager.Unload();
             NrOfEnemies = 0;
+            _isActive = true;
             _uiManager.ShowMainMenu();
         }
         

@@ -15,9 +15,8 @@ namespace Hamsterminator.Tests
 {
 	/// <summary>
 	/// Runs the real Game1 under Xvfb: RunOneFrame loads the content and shows the main menu,
-	/// then each frame is stepped as MonoGame's run loop does it: the platform's SDL events,
-	/// then Game1's own Update and Draw, with a fixed 1/60 s.
-	/// The mouse is the X server's (xdotool presses its buttons); keys go into the list
+	/// then each frame is stepped through Game1's own Update and Draw, with a fixed 1/60 s.
+	/// The mouse is the X server's (xdotool presses its buttons, SDL warps the pointer); keys go into the list
 	/// that Keyboard.GetState reads, since no window manager gives the window the focus.
 	/// </summary>
 	internal sealed class GameHarness : IDisposable
@@ -36,7 +35,8 @@ namespace Hamsterminator.Tests
 			Game = new Game1 ();
 			Game.RunOneFrame ();
 			KeysDown.Clear ();
-			Xdo ("mouseup 1 mouseup 3");
+			SetButton (1, false);
+			SetButton (3, false);
 		}
 
 		public static T Get<T> (object owner, string field) =>
@@ -55,8 +55,6 @@ namespace Hamsterminator.Tests
 			var dt = TimeSpan.FromTicks (TimeSpan.TicksPerSecond / 60);
 			for (int i = 0; i < Math.Max (1, (int)Math.Round (seconds * 60)); i++)
 			{
-				object platform = typeof (Game).GetField ("Platform", Any).GetValue (Game);
-				platform.GetType ().GetMethod ("SdlRunLoop", Any).Invoke (platform, null);
 				_total += dt;
 				var time = new GameTime (_total, dt);
 				typeof (Game1).GetMethod ("Update", Any).Invoke (Game, new object[] { time });
@@ -79,19 +77,43 @@ namespace Hamsterminator.Tests
 			Key (key, false);
 		}
 
-		/// <summary>Puts the pointer at (x, y) of the full-screen window.</summary>
+		/// <summary>Puts the pointer at (x, y) of the full-screen window, wherever the window manager put it.</summary>
 		public void MouseTo (Vector2 target)
 		{
-			Mouse.SetPosition (0, 0);
-			var origin = Mouse.GetState ();
-			Mouse.SetPosition ((int)target.X - origin.X, (int)target.Y - origin.Y);
+			int x = (int)target.X, y = (int)target.Y;
+			for (int i = 0; i < 50; i++)
+			{
+				Mouse.SetPosition (x, y);
+				Thread.Sleep (10);
+				Pump ();
+				var state = Mouse.GetState ();
+				if (state.X == (int)target.X && state.Y == (int)target.Y)
+					break;
+				x += (int)target.X - state.X;
+				y += (int)target.Y - state.Y;
+			}
 		}
 
-		/// <summary>Runs xdotool on the X server's mouse, e.g. "mousedown 1", then steps a frame.</summary>
-		public void Xdo (string command)
+		// Reads the X server's events into SDL, as MonoGame's run loop does before each frame
+		void Pump ()
 		{
-			Process.Start ("xdotool", command).WaitForExit ();
-			Thread.Sleep (50);
+			object platform = typeof (Game).GetField ("Platform", Any).GetValue (Game);
+			platform.GetType ().GetMethod ("SdlRunLoop", Any).Invoke (platform, null);
+		}
+
+		/// <summary>Presses (or releases) the X server's mouse button 1 or 3 with xdotool, then steps a frame.</summary>
+		public void SetButton (int button, bool down)
+		{
+			Process.Start ("xdotool", (down ? "mousedown " : "mouseup ") + button).WaitForExit ();
+			var expected = down ? ButtonState.Pressed : ButtonState.Released;
+			for (int i = 0; i < 200; i++)
+			{
+				Pump ();
+				var state = Mouse.GetState ();
+				if ((button == 1 ? state.LeftButton : state.RightButton) == expected)
+					break;
+				Thread.Sleep (10);
+			}
 			Step ();
 		}
 
@@ -99,8 +121,8 @@ namespace Hamsterminator.Tests
 		{
 			MouseTo (button.Rectangle.Center.ToVector2 ());
 			Step ();
-			Xdo ("mousedown 1");
-			Xdo ("mouseup 1");
+			SetButton (1, true);
+			SetButton (1, false);
 		}
 
 		public void NewGame () => Click (Get<Button> (MainMenu, "_startButton"));

@@ -67,14 +67,14 @@ namespace Hamsterminator.Tests
 			Assert.Equal (floor - ball.Radius, rest.Y, 2f);
 
 			h.MouseTo (rest + new Vector2 (0, -300));
-			h.Xdo ("mousedown 1");
+			h.SetButton (1, true);
 			h.Step (0.5f);
 			Assert.Equal (ball._timeMultiplier, Physics._timeMultiplier);
 			Assert.Equal (rest.Y, ball.Position.Y, 1f);
 			h.Step (1f);
 			Assert.Equal (1.2f, Physics._timeMultiplier);
 
-			h.Xdo ("mouseup 1");
+			h.SetButton (1, false);
 			h.Step ();
 			Assert.True (ball.Velocity.Y < -800f);
 			Assert.Equal (0f, ball.Velocity.X, 1f);
