@@ -92,7 +92,7 @@ namespace Hamsterminator
             _controls = new TextElement(null, new Vector2(75, 40), _textureManager._juraLight, 0, 0, TextElement.TextAlignment.Left);
             _controls.TextScale = 0.85f;
             _controls.Text = "Hold [LEFT CLICK] - Aim towards cursor\n\nRelease [LEFT CLICK] - Shoot\n\nHold [RIGHT CLICK] - Brake\n\nKill all enemies.\n\nGet to the exit.";
-            _controls.PenColour = new Color(225f, 225f, 225f);
+            _controls.PenColour = new Color(225, 225, 225);
 
             _sprites.Add(_highScoreBg);
             _sprites.Add(_highScoreTitle);

@@ -49,7 +49,7 @@ namespace Hamsterminator
             Height = height;
 
             _font = font;
-            PenColour = new Color(33f, 33f, 33f);
+            PenColour = new Color(33, 33, 33);
         }
 
         public override void Draw(SpriteBatch spritebatch, float dt, float scale)

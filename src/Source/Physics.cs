@@ -49,15 +49,15 @@ namespace Hamsterminator
 		public void NextStep (float dt)
 		{
 			_simulationDeltaTime = dt / _simulationUpdates;
-			for (int i = 0; i < _physObjects.Count; i++)
+			for (int j = 0; j < _simulationUpdates; j++)
 			{
-				for (int j = 0; j < _simulationUpdates; j++)
+				for (int i = 0; i < _physObjects.Count; i++)
 				{
 					_physObjects [i].SimTimeRemaining = _simulationDeltaTime;
 					_physObjects [i].NextStep (_simulationDeltaTime, _timeMultiplier);
-					this.CircleOnEdge ();
-					this.CircleOnCircle ();
 				}
+				this.CircleOnEdge ();
+				this.CircleOnCircle ();
 			}
 		}
 
@@ -121,11 +121,13 @@ namespace Hamsterminator
 		/// </summary>
 		private void CircleOnCircle ()
 		{
-			foreach (ICircleCollider c1 in _circleColliders)
+			for (int i = 0; i < _circleColliders.Count; i++)
 			{
-				foreach (ICircleCollider c2 in _circleColliders)
+				ICircleCollider c1 = _circleColliders [i];
+				for (int j = i + 1; j < _circleColliders.Count; j++)
 				{
-					if (c1 != c2 && CircleIntersects (c1, c2))
+					ICircleCollider c2 = _circleColliders [j];
+					if (CircleIntersects (c1, c2))
 					{
 						if (!c1.IsTrigger && !c2.IsTrigger)
 							DynamicCircleToCircleCollision (c1 as Sprite, c2 as Sprite);
@@ -191,8 +193,8 @@ namespace Hamsterminator
 			float vel2tan = Vector2.Dot (o2.Velocity, t);
 			float vel1norm = Vector2.Dot (o1.Velocity, n);
 			float vel2norm = Vector2.Dot (o2.Velocity, n);
-			float vel1normfinal = Math.Abs ((vel1norm * (o1.Mass - o2.Mass) + 2f * o2.Mass * vel2norm) / (o1.Mass + o2.Mass));
-			float vel2normfinal = Math.Abs ((vel2norm * (o2.Mass - o1.Mass) + 2f * o1.Mass * vel1norm) / (o1.Mass + o2.Mass));
+			float vel1normfinal = (vel1norm * (o1.Mass - o2.Mass) + 2f * o2.Mass * vel2norm) / (o1.Mass + o2.Mass);
+			float vel2normfinal = (vel2norm * (o2.Mass - o1.Mass) + 2f * o1.Mass * vel1norm) / (o1.Mass + o2.Mass);
 			Vector2 movement = correction * Vector2.Normalize (c1.Position - c2.Position);
 
 			//If one of the objects is static

@@ -25,6 +25,8 @@ namespace Hamsterminator.Tests
 			Assert.True (start._curScale > 0.9f);
 			Assert.Equal (start.Position.Y - 50, selector.Position.Y);
 			Assert.True (selector.Position.X > -1f);
+			// Text elements write in dark grey unless told otherwise
+			Assert.Equal (new Color (33, 33, 33), GameHarness.Get<TextElement> (h.MainMenu, "_tipText").PenColour);
 		}
 
 		[Fact]
@@ -154,6 +156,7 @@ namespace Hamsterminator.Tests
 			Assert.True (h.PauseMenu.IsActive);
 			Assert.False (GameManager.Instance.IsActive);
 			Assert.Equal ("900\n400\n", h.PauseMenu._scores.Text);
+			Assert.Equal (new Color (225, 225, 225), h.PauseMenu._controls.PenColour);
 			var ball = h.Ball.Position;
 			h.Ball.Velocity = new Vector2 (500, 0);
 			h.Step (1f);

@@ -133,6 +133,36 @@ namespace Hamsterminator.Tests
 			h.Step (0.6f);
 			Assert.True (ball.Velocity.X < -50);
 			Assert.True (ball.Position.X < wedge.Position.X + 32);
+
+			// Two balls step together: an overlapping pair meets once in each of the 20 substeps,
+			// and balls meeting head-on bounce apart, mirrored about where they met
+			var physics = new Physics ();
+			var still = new[] { new CountedBall (new Vector2 (0), 0), new CountedBall (new Vector2 (10, 0), 0) { IsTrigger = true } };
+			var moving = new[] { new CountedBall (new Vector2 (100, 0), 300), new CountedBall (new Vector2 (200, 0), -300) };
+			foreach (var b in still.Concat (moving))
+			{
+				physics.AddCircle (b);
+				physics.AddPhysics (b);
+			}
+			physics.NextStep (0.2f);
+			Assert.Equal (new[] { 20, 20 }, still.Select (b => b.Triggers));
+			Assert.True (moving[0].Velocity.X < 0 && moving[1].Velocity.X > 0);
+			Assert.Equal (300, moving[0].Position.X + moving[1].Position.X, 0.01f);
+		}
+
+		/// <summary>A ball of mass 1 without gravity that counts the triggers it gets.</summary>
+		sealed class CountedBall : Ball, ICircleCollider
+		{
+			public int Triggers;
+
+			public CountedBall (Vector2 position, float speed) : base (1, null, position, true, Vector2.Zero, 24)
+			{
+				SetAcceleration (Vector2.Zero);
+				Mass = 1;
+				Velocity = new Vector2 (speed, 0);
+			}
+
+			public new void OnTrigger (Sprite other) => Triggers++;
 		}
 
 		[Fact]
