@@ -31,7 +31,7 @@ namespace Hamsterminator
 		private LevelManager _levelManager;
 		private UIManager _uiManager;
 		private GameManager _gameManager;
-		ButtonState _previousButtonStateStart;
+		ButtonState _previousButtonStateBack;
 		bool _previousKeyDownStateEsc;
 		private TextureManager _textureManager;
 		public Game1 ()
@@ -100,7 +100,7 @@ namespace Hamsterminator
 		{
 			// Toggle the pause menu
 			bool pauseShown = false;
-			if ((GamePad.GetState (PlayerIndex.One).Buttons.Back == ButtonState.Pressed && _previousButtonStateStart == ButtonState.Released) ||
+			if ((GamePad.GetState (PlayerIndex.One).Buttons.Back == ButtonState.Pressed && _previousButtonStateBack == ButtonState.Released) ||
 				Keyboard.GetState ().IsKeyDown (Keys.Escape) && !_previousKeyDownStateEsc)
 			{
 				if (_gameManager.IsActive && LevelManager.Instance.CurrentLevelIndex != 0)
@@ -110,7 +110,7 @@ namespace Hamsterminator
 					pauseShown = true;
 				}
 			}
-			if (!pauseShown && ((GamePad.GetState (PlayerIndex.One).Buttons.Back == ButtonState.Pressed && _previousButtonStateStart == ButtonState.Released) ||
+			if (!pauseShown && ((GamePad.GetState (PlayerIndex.One).Buttons.Back == ButtonState.Pressed && _previousButtonStateBack == ButtonState.Released) ||
 				Keyboard.GetState ().IsKeyDown (Keys.Escape) && !_previousKeyDownStateEsc))
 			{
 				if (!_gameManager.IsActive)
@@ -131,7 +131,7 @@ namespace Hamsterminator
 				}
 			}
 			_uiManager.Update ((float)gameTime.ElapsedGameTime.TotalSeconds);
-			_previousButtonStateStart = GamePad.GetState (PlayerIndex.One).Buttons.Back;
+			_previousButtonStateBack = GamePad.GetState (PlayerIndex.One).Buttons.Back;
 			_previousKeyDownStateEsc = Keyboard.GetState ().IsKeyDown (Keys.Escape);
 			base.Update (gameTime);
 		}

@@ -69,7 +69,7 @@ namespace Hamsterminator
 
             _menuButton.PenColour = pen;
             _menuButton.SelectedColour = selectPen;
-            _menuButton.Click += QuitButton_Click;
+            _menuButton.Click += MenuButton_Click;
             _buttons.Add(_menuButton);
 
             _highScoreBg = new Sprite(_textureManager._textures["pause_highscore"],
@@ -114,7 +114,7 @@ namespace Hamsterminator
             IsActive = false;
         }
 
-        private void QuitButton_Click(object sender, EventArgs e)
+        private void MenuButton_Click(object sender, EventArgs e)
         {
             GameManager.Instance.GoToMainMenu();
         }

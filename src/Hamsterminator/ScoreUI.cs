@@ -150,7 +150,7 @@ namespace Hamsterminator
             }
         }
 
-        public void OpenAddeScore()
+        public void OpenAddedScore()
         {
             _addedScoreTarget = _addedScoreVisiblePosition;
         }

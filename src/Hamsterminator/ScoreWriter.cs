@@ -54,11 +54,11 @@ namespace Hamsterminator
 		{
 			_scores = new List<Score> (); // Create an empty List for new scores
 			Score _s = new Score (name, score); //Create new Score object with given values
-			string _path = this._path + levelName + "_highscores.txt"; // Create level highscore file path. We keep highscores for each level separately
+			string _filePath = _path + levelName + "_highscores.txt"; // Create level highscore file path. We keep highscores for each level separately
 
-			if (File.Exists (_path)) //Fetch current highscores
+			if (File.Exists (_filePath)) //Fetch current highscores
 			{
-				StreamReader _reader = new StreamReader (_path);
+				StreamReader _reader = new StreamReader (_filePath);
 				while (!_reader.EndOfStream)
 				{
 					string[] _sc = _reader.ReadLine ().Split (' '); // Each player has "name score" on a single line, separated by a space
@@ -139,11 +139,11 @@ namespace Hamsterminator
 		public void LoadScores (string levelName)
 		{
 			_scores = new List<Score> ();
-			string _path = this._path + levelName + "_highscores.txt"; // Create level highscore file path. We keep highscores for each level separately
+			string _filePath = _path + levelName + "_highscores.txt"; // Create level highscore file path. We keep highscores for each level separately
 
-			if (File.Exists (_path)) //Fetch current highscores
+			if (File.Exists (_filePath)) //Fetch current highscores
 			{
-				StreamReader _reader = new StreamReader (_path);
+				StreamReader _reader = new StreamReader (_filePath);
 				while (!_reader.EndOfStream && _scores.Count <= _maxScores)
 				{
 					string[] _sc = _reader.ReadLine ().Split (' '); // Each player has "name score" on a single line, separated by a space

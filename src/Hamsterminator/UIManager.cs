@@ -54,7 +54,7 @@ namespace Hamsterminator
 
             if(addedScore > 0)
             {
-                _scoreUI.OpenAddeScore();
+                _scoreUI.OpenAddedScore();
             }
             else
             {
