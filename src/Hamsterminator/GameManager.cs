@@ -221,7 +221,7 @@ namespace Hamsterminator
 
         public void SaveHighScore()
         {
-            _scoreWriter.SaveHighscore("Level" + _levelManager.CurrentLevelIndex, (int)Math.Round((double)_exactScore) , "score");
+            _scoreWriter.SaveHighscore("Level" + _levelManager.CurrentLevelIndex, (int)Math.Round(_exactScore) , "score");
         }
     }
 }

@@ -68,7 +68,7 @@ namespace Hamsterminator
                 _animationManager.Play(_animations["levelExit_close"]);
                 _isOpen = false;
                 _ball.PhysicsOn = false;
-                _ball.LerpTo(Position + new Vector2(((float)_animations["levelExit_close"].FrameWidth * Game1.SpriteScale) / 2), 9);
+                _ball.LerpTo(Position + new Vector2(_animations["levelExit_close"].FrameWidth * Game1.SpriteScale / 2), 9);
                 GameManager.Instance.BallOnGround();
                
 

@@ -180,12 +180,10 @@ namespace Hamsterminator
                             break;
 
                         case "e":
-                            Sprite exitBg = new Sprite(_textureManager._textures["exit_bg"],
-                                LevelOrigin + Game1.CalculatedUnits * new Vector2(x, y));
+                            Sprite exitBg = new Sprite(_textureManager._textures["exit_bg"], tilePos);
                             game._drawables.Insert(0, exitBg);
 
-                            LevelExit exit = new LevelExit(_textureManager._animations,
-                                LevelOrigin + Game1.CalculatedUnits * new Vector2(x, y),
+                            LevelExit exit = new LevelExit(_textureManager._animations, tilePos,
                                 32 * Game1.SpriteScale);
 
                             game._drawables.Add(exit);

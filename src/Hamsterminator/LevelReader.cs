@@ -25,11 +25,9 @@ namespace Hamsterminator
 					if (_returnData.Length == 0)
 						_returnData = new char[_levelSizeX, _levelSizeY];
 
-					int row = 0;
 					for (int i = 0; i < _levelSizeX; i++)
 					{
 						_returnData [i, _currentLine - 3] = _line [i];
-						row++;
 					}
 				}
 				else

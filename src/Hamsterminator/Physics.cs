@@ -216,12 +216,10 @@ namespace Hamsterminator
 			c22.OnCollision (c1);
 			//Work out correct simulation remaining
 			float vel1 = o1.Velocity.Length ();
-			float timeRemaining1 = o1.SimTimeRemaining;
 			float timeTaken1 = Vector2.Distance (o1.OldPosition, c1.Position) / vel1;
 			o1.SimTimeRemaining -= timeTaken1;
 
 			float vel2 = o2.Velocity.Length ();
-			float timeRemaining2 = o2.SimTimeRemaining;
 			float timeTaken2 = Vector2.Distance (o2.OldPosition, c2.Position) / vel2;
 			o2.SimTimeRemaining -= timeTaken2;
 		}
@@ -237,7 +235,6 @@ namespace Hamsterminator
 		{
 			Vector2 v = e.End - e.Start;
 			Vector2 w = e.Start - ((Sprite)c).Position;
-			float vLength = v.Length ();
 			float t = -(Vector2.Dot (w, v) / (w.Length () * v.Length ())) * w.Length () / v.Length ();
 			if (t < 0f) t = 0f;
 			else if (t > 1f)	t = 1f;
@@ -253,7 +250,6 @@ namespace Hamsterminator
 				float tangVel = Vector2.Dot (p.Velocity, tang);
 				cs.Position -= normal * (c.Radius - d);
 				float normVel = Vector2.Dot (p.Velocity, normal);
-				Vector2.Reflect (p.Velocity, normal);
 				float normVelFinal = 2 * p.Mass * -normVel / (p.Mass + p.Mass);
 				p.Velocity = tang * tangVel + normal * normVelFinal;
 				c.OnCollision (e as Sprite);

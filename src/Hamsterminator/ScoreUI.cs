@@ -56,9 +56,6 @@ namespace Hamsterminator
 
         public ScoreUI(Vector2 position)
         {
-            var game = Game1.Instance;
-            var levelManager = LevelManager.Instance;
-
             _position = position;
 
             _textureManager = TextureManager.Instance;

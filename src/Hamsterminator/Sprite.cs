@@ -39,7 +39,7 @@ namespace Hamsterminator
         {
             _texture = texture;
             Position = position;
-            _scale = scale;;
+            _scale = scale;
         }
 
         public Sprite(Dictionary<string, Animation> animations, Vector2 position)
