@@ -181,12 +181,12 @@ namespace Hamsterminator
 		{
 			IPhysics o1 = c1 as IPhysics;
 			IPhysics o2 = c2 as IPhysics;
-			ICircleCollider c11 = c1 as ICircleCollider;
-			ICircleCollider c22 = c2 as ICircleCollider;
+			ICircleCollider circle1 = c1 as ICircleCollider;
+			ICircleCollider circle2 = c2 as ICircleCollider;
 			o1.OldPosition = c1.Position;
 			o2.OldPosition = c2.Position;
 			float distance = Vector2.Distance (c1.Position, c2.Position);
-			float correction = 0.5f * (distance - c11.Radius - c22.Radius);
+			float correction = 0.5f * (distance - circle1.Radius - circle2.Radius);
 			Vector2 n = Vector2.Normalize (c2.Position - c1.Position);
 			Vector2 t = new Vector2 (-n.Y, n.X);
 			float vel1tan = Vector2.Dot (o1.Velocity, t);
@@ -212,8 +212,8 @@ namespace Hamsterminator
 				c2.Position -= movement;
 
 
-			c11.OnCollision (c2);
-			c22.OnCollision (c1);
+			circle1.OnCollision (c2);
+			circle2.OnCollision (c1);
 			//Work out correct simulation remaining
 			float vel1 = o1.Velocity.Length ();
 			float timeTaken1 = Vector2.Distance (o1.OldPosition, c1.Position) / vel1;
